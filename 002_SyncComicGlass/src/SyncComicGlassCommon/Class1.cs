@@ -1,0 +1,18 @@
+#region Using Directives
+
+
+#endregion
+
+namespace SyncComicGlassCommon
+{
+	/// <summary>
+	/// Empty class with no members.
+	/// </summary>
+	public class Class1
+	{
+		public Class1()
+		{
+		
+		}
+	}
+}
