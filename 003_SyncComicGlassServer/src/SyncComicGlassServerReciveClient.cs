@@ -157,6 +157,7 @@ namespace SyncComicGlassServer
                 if (this.busyFlag)
                 {
                     SyncComicGlassServerMain.printStdout("Busy");
+                    this.clientStream = client.GetStream();
                     this.writeStreamString("BUSY");
                     SyncComicGlassServerMain.printStdout("デバイス切断");
                     close();

@@ -48,6 +48,10 @@ namespace SyncComicGlassTool
         public SyncComicGlassToolForm()
         {
             InitializeComponent();
+
+            // 原因不明エラーのログ出力先を登録
+            Application.ThreadException += new ThreadExceptionEventHandler(Application_ThreadException);
+            AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
         }
 
         /// <summary>
@@ -235,7 +239,8 @@ namespace SyncComicGlassTool
             {
                 //プロセス名取得
                 Process[] p1 = Process.GetProcessesByName("SyncComicGlassTool");
-                if (p1.Length > 0)
+                // Mono上では自プロセスもアセンブリ名で見つかるため、Mono.Runtimeの有無でも判定する
+                if (p1.Length > 0 && Type.GetType("Mono.Runtime") == null)
                 {
                     //Windows
                     processType = 0;
@@ -243,7 +248,7 @@ namespace SyncComicGlassTool
                 else
                 {
                     Process[] p2 = Process.GetProcessesByName("mono");
-                    if (p2.Length > 0)
+                    if (p2.Length > 0 || Type.GetType("Mono.Runtime") != null)
                     {
                         //Linux
                         processType = 1;
@@ -473,8 +478,9 @@ namespace SyncComicGlassTool
                 if (e.Data != null)
                 {
                     // Output arrives on a thread-pool thread, so it is marshalled to the UI thread
-                    // before touching txtLog; Invoke blocks until the line is appended.
-                    this.Invoke(formEventOutputDataReceivedCUI, sender, e);
+                    // before touching txtLog; BeginInvoke does not wait, so the reader never blocks
+                    // while the UI thread waits in WaitForExit at closing.
+                    this.BeginInvoke(formEventOutputDataReceivedCUI, sender, e);
                 }
             }
             catch (Exception e2)
@@ -516,7 +522,7 @@ namespace SyncComicGlassTool
             {
                 if (e.Data != null)
                 {
-                    this.Invoke(formEventOutputDataReceivedServer, sender, e);
+                    this.BeginInvoke(formEventOutputDataReceivedServer, sender, e);
                 }
             }
             catch (Exception e2)
