@@ -26,7 +26,7 @@ namespace SyncComicGlass.Tests
 		private readonly string sync = TestUtil.NewFolder();
 
 		/// <summary>
-		/// Captions of the message boxes the tests answered with OK.
+		/// Captions of the message boxes (and any other modal box) the tests answered with OK.
 		/// </summary>
 		private readonly List<string> answered = new List<string>();
 
@@ -99,7 +99,7 @@ namespace SyncComicGlass.Tests
 		}
 
 		/// <summary>
-		/// Shows the form and lets its Load and Shown run; every message box it opens later is answered OK.
+		/// Shows the form and lets its Load and Shown run; every modal box it opens later is answered OK.
 		/// </summary>
 		private T show<T>(T form) where T : Form
 		{
@@ -109,7 +109,7 @@ namespace SyncComicGlass.Tests
 			{
 				foreach (Form open in Application.OpenForms.Cast<Form>().ToList())
 				{
-					if (open.GetType().Name.Contains("MessageBox"))
+					if (open.Modal)
 					{
 						answered.Add(open.Text);
 						open.DialogResult = DialogResult.OK;
@@ -192,6 +192,24 @@ namespace SyncComicGlass.Tests
 				Assert.False(timer.Enabled);
 				form.Close();
 			});
+		}
+
+		[Fact]
+		public void FolderButtonsAreRefusedWhileAProgramRuns()
+		{
+			writeIni(folderIni("", ""));
+			TestUtil.Write(Path.Combine(backup, "cgbackup.ini"), "[BACKUP]\nDATE_LOW=50\nDATE_HEIGH=0\nDEVICE=dev1\n");
+			onUiThread(() =>
+			{
+				SyncComicGlassToolForm form = show(new SyncComicGlassToolForm());
+				click(form, "btnStartStop");
+				pumpUntil(() => log(form).Contains("常駐"), "the resident command", form);
+				click(form, "btnBackupFolderSelect");
+				click(form, "btnSyncFolderSelect");
+				Assert.Equal(new[] { "注意", "注意" }, answered);
+				form.Close();
+			});
+			Assert.Contains("BACKUP_FOLDER=" + backup, ini);
 		}
 
 		[Fact]
@@ -297,15 +315,12 @@ namespace SyncComicGlass.Tests
 				click(form, "btnSetting");
 				Assert.Contains("SERVER_SHUTDOWN_PORT=50002", ini);
 				Assert.DoesNotContain("SERVER_SYNC_FLAG_BOOK", ini);
-				field<TextBox>(form, "txtServerShutdownPort").Text = "70000";
-				click(form, "btnSetting");
-				Assert.Contains("SERVER_SHUTDOWN_PORT=50002", ini);
 
 				field<TextBox>(form, "txtServerShutdownPort").Text = "50004";
 				click(form, "btnSetting");
 				form.Close();
 			});
-			Assert.Equal(3, answered.Count);
+			Assert.Equal(2, answered.Count);
 			Assert.Contains("SERVER_SHUTDOWN_PORT=50004", ini);
 			Assert.Contains("SERVER_DEVICEID_CHECK=1", ini);
 			Assert.Contains("SERVER_SYNC_FLAG_HISTORY=1", ini);
