@@ -68,16 +68,7 @@ namespace SyncComicGlass.Util
 		/// </summary>
 		public static ArrayList getOnlyFiles(ArrayList list, ArrayList compareList)
 		{
-			HashSet<object> compareSet = new HashSet<object>(compareList.ToArray());
-			ArrayList onlyFiles = new ArrayList();
-			foreach (object path in list)
-			{
-				if (!compareSet.Contains(path))
-				{
-					onlyFiles.Add(path);
-				}
-			}
-			return onlyFiles;
+			return selectFiles(list, compareList, false);
 		}
 
 		/// <summary>
@@ -85,16 +76,24 @@ namespace SyncComicGlass.Util
 		/// </summary>
 		public static ArrayList getExistFiles(ArrayList list, ArrayList compareList)
 		{
+			return selectFiles(list, compareList, true);
+		}
+
+		/// <summary>
+		/// compareListにある(exist=true)/ない(exist=false)listのパスを取得する
+		/// </summary>
+		private static ArrayList selectFiles(ArrayList list, ArrayList compareList, bool exist)
+		{
 			HashSet<object> compareSet = new HashSet<object>(compareList.ToArray());
-			ArrayList existFiles = new ArrayList();
+			ArrayList files = new ArrayList();
 			foreach (object path in list)
 			{
-				if (compareSet.Contains(path))
+				if (compareSet.Contains(path) == exist)
 				{
-					existFiles.Add(path);
+					files.Add(path);
 				}
 			}
-			return existFiles;
+			return files;
 		}
 
 		public static string getFileName(string path)
