@@ -375,9 +375,11 @@ namespace SyncComicGlass
                     // 比較
                     bool compResult = FileUtil.compareFile(backupFilePath, syncFilePath);
                     if (!compResult) {
-                        // Only files whose contents differ reach here. Each kind of file has its
-                        // own rule for which side wins.
-                        if (ComicGlassDataUtil.isHistoryFile(filepath)) {
+                        // Only files whose contents differ reach here. In backup copy mode BACKUP
+                        // always wins; otherwise each kind of file has its own rule for which side wins.
+                        if (this.mode == MODE_BACKUP_COPY) {
+                            copyFile(backupFilePath, syncFilePath, "BACKUP⇒SYNC");
+                        } else if (ComicGlassDataUtil.isHistoryFile(filepath)) {
                             // 履歴情報の比較
                             this.syncHistory(backupFilePath, syncFilePath);
                         } else if (ComicGlassDataUtil.isReadingStatusFile(filepath)) {

@@ -155,6 +155,11 @@ namespace SyncComicGlassServer
                 reciveClient.backupMode = backupMode;
                 lock (this.sessionLock)
                 {
+                    // 直前のセッションの終了処理中の場合があるため、少し待ってからBUSYを判定する
+                    if (this.sessionRunning)
+                    {
+                        Monitor.Wait(this.sessionLock, 1000);
+                    }
                     reciveClient.busyFlag = this.sessionRunning;
                     this.sessionRunning = true;
                 }
@@ -166,6 +171,7 @@ namespace SyncComicGlassServer
                         lock (this.sessionLock)
                         {
                             this.sessionRunning = false;
+                            Monitor.PulseAll(this.sessionLock);
                         }
                     }
                 });

@@ -152,10 +152,15 @@ namespace SyncComicGlass.Tests
 			write(backup, "Books/a.zip", "backup book");
 			write(sync, "Books/only.zip", "sync book");
 			write(sync, "Books/onlySync/sub/x.txt", "x");
+			// the reading status rule would take SYNC's later page; here BACKUP still wins
+			write(backup, "Books/a.cgsz", readingStatus(5));
+			write(sync, "Books/a.cgsz", readingStatus(9));
 
 			string output;
 			Assert.Equal(2, run("-m backupcopy", out output));
 			Assert.Equal("backup book", read(sync, "Books/a.zip"));
+			Assert.Equal(readingStatus(5), read(sync, "Books/a.cgsz"));
+			Assert.Equal(readingStatus(5), read(backup, "Books/a.cgsz"));
 			Assert.False(File.Exists(Path.Combine(sync, "Books/only.zip")));
 			Assert.False(Directory.Exists(Path.Combine(sync, "Books/onlySync")));
 			Assert.False(File.Exists(Path.Combine(backup, "Books/only.zip")));

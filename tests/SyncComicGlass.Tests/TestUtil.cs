@@ -247,7 +247,6 @@ namespace SyncComicGlass.Tests
 			{
 			}
 			client.Close();
-			Thread.Sleep(300);
 		}
 	}
 }
