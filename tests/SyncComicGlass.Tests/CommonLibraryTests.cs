@@ -73,11 +73,13 @@ namespace SyncComicGlass.Tests
 			Assert.Equal("ASPECTRATIO", IniFileUtil.readIniSyncComicGlassSyncThumbnailMethod());
 			Assert.Equal(new[] { "" }, IniFileUtil.readIniSyncComicGlassKeys());
 
-			File.WriteAllText(IniFileUtil.SYNC_INI_NAME, "; comment\n[SYNC]\nSYNC_FOLDER=/a=b\nBACKUP_FOLDER=\n  LOOP_SLEEP_TIME = 3000\n[OTHER]\nDATE_LOW=9\n");
+			File.WriteAllText(IniFileUtil.SYNC_INI_NAME, "; comment\n[SYNC]\nSYNC_FOLDER=/a=b\nBACKUP_FOLDER=\n  LOOP_SLEEP_TIME = 3000\nEXEC_SYNC_FLAG_ETC=\n[OTHER]\nDATE_LOW=9\n");
 			Assert.False(IniFileUtil.createIniSyncComicGlass());
 			Assert.Equal("/a=b", IniFileUtil.readIniSyncComicGlassSyncFolder());
 			Assert.Equal("", IniFileUtil.readIniSyncComicGlassBackupFolder());
 			Assert.Equal(3000u, IniFileUtil.readIniSyncComicGlassLoopSleepTime());
+			// a blank number gives its default
+			Assert.Equal(1u, IniFileUtil.readIniSyncComicGlassExecSyncEtc());
 			// a key of another section is not seen
 			Assert.Equal(0u, IniFileUtil.readIniSyncComicGlassDateLow());
 
@@ -85,8 +87,8 @@ namespace SyncComicGlass.Tests
 			IniFileUtil.writeIniSyncComicGlassDeviceName("dev1", "iPad");
 			IniFileUtil.writeIniSyncComicGlassServerUdpActive(1);
 			string[] lines = File.ReadAllLines(IniFileUtil.SYNC_INI_NAME);
-			Assert.Equal(new[] { "; comment", "[SYNC]", "SYNC_FOLDER=/new", "BACKUP_FOLDER=", "LOOP_SLEEP_TIME = 3000", "DEVICE_NAME_dev1=iPad", "[OTHER]", "DATE_LOW=9", "[SERVER]", "SERVER_UDP_ACTIVE=1" }, lines);
-			Assert.Equal(new[] { "SYNC_FOLDER", "BACKUP_FOLDER", "LOOP_SLEEP_TIME", "DEVICE_NAME_dev1" }, IniFileUtil.readIniSyncComicGlassKeys());
+			Assert.Equal(new[] { "; comment", "[SYNC]", "SYNC_FOLDER=/new", "BACKUP_FOLDER=", "LOOP_SLEEP_TIME = 3000", "EXEC_SYNC_FLAG_ETC=", "DEVICE_NAME_dev1=iPad", "[OTHER]", "DATE_LOW=9", "[SERVER]", "SERVER_UDP_ACTIVE=1" }, lines);
+			Assert.Equal(new[] { "SYNC_FOLDER", "BACKUP_FOLDER", "LOOP_SLEEP_TIME", "EXEC_SYNC_FLAG_ETC", "DEVICE_NAME_dev1" }, IniFileUtil.readIniSyncComicGlassKeys());
 			Assert.Equal("iPad", IniFileUtil.readIniSyncComicGlassDeviceName("dev1"));
 
 			Assert.True(IniFileUtil.createIniBackup(folder));

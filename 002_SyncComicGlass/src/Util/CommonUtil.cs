@@ -96,7 +96,7 @@ namespace SyncComicGlass.Util
         /// </summary>
 		public static long convertHighLowValueToLongOLD(uint low, uint high)
 		{
-			string longStr = System.Convert.ToString(high, 16) + System.Convert.ToString(low, 16);
+			string longStr = System.Convert.ToString(high, 16) + System.Convert.ToString(low, 16).PadLeft(8, '0');
 			return System.Convert.ToInt64(longStr, 16);
 		}
 		

@@ -136,13 +136,17 @@ namespace SyncComicGlass.Util
         {
             // Reads the value as text and falls back to the default written as a decimal string.
             StringBuilder sbValue = new StringBuilder(1024);
-            // The int default is turned to text, then parsed as uint below, so a negative default
-            // would fail to parse.
+            // The int default is turned to text, then parsed as uint below; a negative default
+            // does not parse and is returned as its uint value, -1 giving 4294967295.
             GetPrivateProfileString(lpAppName, lpKeyName, nDefault.ToString(), sbValue, (uint)sbValue.Capacity, lpFileName);
 
-            // uint.Parse throws on a blank, signed or non-numeric value, for example "key=" or
-            // "abc"; no fallback to the default happens then.
-            return uint.Parse(sbValue.ToString());
+            // A blank, signed or non-numeric value, for example "key=" or "abc", gives the default.
+            uint value;
+            if (!uint.TryParse(sbValue.ToString(), out value))
+            {
+                value = (uint)nDefault;
+            }
+            return value;
         }
 
         /**
