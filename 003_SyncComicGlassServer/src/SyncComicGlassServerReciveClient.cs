@@ -654,22 +654,26 @@ namespace SyncComicGlassServer
             }
 
 
-            this.writeStreamString("OK");
-
-            do
+            try
             {
-                int readSize = (fileSize - recvSize) < readData.Length ? (int)(fileSize - recvSize) : readData.Length;
-                readDataLengtht = this.clientStream.Read(readData, 0, readSize);
-                if (readDataLengtht == 0 && readSize > 0)
-                {
-                    fsWrite.Close();
-                    throw new IOException("接続が切断されました。");
-                }
-                fsWrite.Write(readData, 0, readDataLengtht);
-                recvSize += readDataLengtht;
-            } while (recvSize < fileSize);
+                this.writeStreamString("OK");
 
-            fsWrite.Close();
+                do
+                {
+                    int readSize = (fileSize - recvSize) < readData.Length ? (int)(fileSize - recvSize) : readData.Length;
+                    readDataLengtht = this.clientStream.Read(readData, 0, readSize);
+                    if (readDataLengtht == 0 && readSize > 0)
+                    {
+                        throw new IOException("接続が切断されました。");
+                    }
+                    fsWrite.Write(readData, 0, readDataLengtht);
+                    recvSize += readDataLengtht;
+                } while (recvSize < fileSize);
+            }
+            finally
+            {
+                fsWrite.Close();
+            }
             return true;
         }
 
@@ -695,24 +699,29 @@ namespace SyncComicGlassServer
                 return false;
             }
 
-            writeStreamString("OK " + fsRead.Length + " 0 0 0");
-
-            byte[] buffer;
-            int sendDataLengtht;
-            while (true)
+            try
             {
-                buffer = new byte[1024 * 10];
-                sendDataLengtht = fsRead.Read(buffer, 0, buffer.Length);
+                writeStreamString("OK " + fsRead.Length + " 0 0 0");
 
-                if (sendDataLengtht == 0)
+                byte[] buffer;
+                int sendDataLengtht;
+                while (true)
                 {
-                    break;
+                    buffer = new byte[1024 * 10];
+                    sendDataLengtht = fsRead.Read(buffer, 0, buffer.Length);
+
+                    if (sendDataLengtht == 0)
+                    {
+                        break;
+                    }
+
+                    this.clientStream.Write(buffer, 0, sendDataLengtht);
                 }
-
-                this.clientStream.Write(buffer, 0, sendDataLengtht);
             }
-
-            fsRead.Close();
+            finally
+            {
+                fsRead.Close();
+            }
             this.clientStream.Flush();
             return true;
         }
