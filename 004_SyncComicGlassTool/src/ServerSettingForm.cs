@@ -206,11 +206,11 @@ namespace SyncComicGlassTool
                     txtServerSyncBackupPort.Focus();
                     return;
                 }
-                // Ports are compared as the entered text, after all three have passed the digit
-                // and range checks. Each pair is checked, so any two equal values are rejected.
-                if (txtServerReceivePort.Text.Equals(txtServerShutdownPort.Text)
-                    || txtServerReceivePort.Text.Equals(txtServerSyncBackupPort.Text)
-                    || txtServerShutdownPort.Text.Equals(txtServerSyncBackupPort.Text))
+                // Ports are compared as numbers, after all three have passed the digit and range
+                // checks. Each pair is checked, so any two equal values are rejected.
+                if (int.Parse(txtServerReceivePort.Text) == int.Parse(txtServerShutdownPort.Text)
+                    || int.Parse(txtServerReceivePort.Text) == int.Parse(txtServerSyncBackupPort.Text)
+                    || int.Parse(txtServerShutdownPort.Text) == int.Parse(txtServerSyncBackupPort.Text))
                 {
                     MessageBox.Show("ポート番号には異なる値を入力してください。", "", MessageBoxButtons.OK,
                                     MessageBoxIcon.Exclamation);

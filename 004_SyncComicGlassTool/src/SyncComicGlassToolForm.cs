@@ -346,9 +346,10 @@ namespace SyncComicGlassTool
                     cuiProcess.Start();
                     lbLED.BackColor = Color.Yellow;
                     btnStartStop.Text = "     データ同期処理" + Environment.NewLine + "     [起動中]";
-                    // Only stdout is read asynchronously; BeginErrorReadLine is never called, so
-                    // the stderr handler wired above does not fire.
+                    // stdout goes to the log pane and stderr to the log file, both read
+                    // asynchronously so neither pipe fills and blocks the helper.
                     cuiProcess.BeginOutputReadLine();
+                    cuiProcess.BeginErrorReadLine();
 
                     // Blocks the UI thread for one second after every launch.
                     System.Threading.Thread.Sleep(1000);
@@ -438,6 +439,7 @@ namespace SyncComicGlassTool
                     btnServerStartStop.Text = "     同期用" + Environment.NewLine + "     バックアップサーバ" 
                                         + Environment.NewLine + "     [起動中]";
                     serverProcess.BeginOutputReadLine();
+                    serverProcess.BeginErrorReadLine();
 
                     System.Threading.Thread.Sleep(1000);
                 }
@@ -1073,7 +1075,7 @@ namespace SyncComicGlassTool
                     execParam = "-m stop";
 
                     // A separate short-lived process asks the server to stop; its output goes
-                    // through the same UI handler, and it is never disposed or waited for.
+                    // through the same UI handler, and it is closed once it has ended.
                     Process shutdownServerProcess = new Process();
 
                     shutdownServerProcess.StartInfo.FileName = execProcess;    //プロセスの設定
@@ -1091,6 +1093,8 @@ namespace SyncComicGlassTool
                     shutdownServerProcess.Start();
                     shutdownServerProcess.BeginOutputReadLine();
                     System.Threading.Thread.Sleep(1000);
+                    shutdownServerProcess.WaitForExit();
+                    shutdownServerProcess.Close();
 
                 }
                 catch (Exception e)

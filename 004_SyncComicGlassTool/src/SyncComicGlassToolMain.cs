@@ -64,13 +64,20 @@ namespace SyncComicGlassTool
         /// </summary>
         private static void exitCuiInvalidProcess()
         {
-            // This matches every process named SyncComicGlass, and each one is killed without
-            // checking its state first.
+            // This matches every process named SyncComicGlass; one that has already ended or
+            // cannot be killed is logged and skipped, so the form still starts.
             System.Diagnostics.Process[] ps =
         System.Diagnostics.Process.GetProcessesByName("SyncComicGlass");
             foreach (System.Diagnostics.Process p in ps)
             {
-                p.Kill();
+                try
+                {
+                    p.Kill();
+                }
+                catch (Exception e)
+                {
+                    SyncComicGlass.Log.Logger.output("プロセスを終了できませんでした。", e);
+                }
             }
         }
 
