@@ -434,8 +434,8 @@ namespace SyncComicGlass
             // differing thumbnails untouched.
             if ("ASPECTRATIO".Equals(this.sync_thumbnail_method)) {
                 // アスペクト比
-                ImageSize backupJpegSize  = ImageFileUtil1.getJpegSize(backupFilePath);
-                ImageSize syncJpegSize = ImageFileUtil1.getJpegSize(syncFilePath);
+                ImageSize backupJpegSize  = ImageFileUtil.getJpegSize(backupFilePath);
+                ImageSize syncJpegSize = ImageFileUtil.getJpegSize(syncFilePath);
                 
                 // Thumbnails are judged by height over width against a target of 4:3, about 1.333.
                 // For example, 400x300 gives 0.75 and 300x400 gives 1.333, so the 300x400 image

@@ -7,7 +7,7 @@ namespace SyncComicGlass.Util
     /// <summary>
     /// Reads JPEG dimensions from the marker headers without decoding the image.
     /// </summary>
-    public class ImageFileUtil1
+    public class ImageFileUtil
     {
 
         /// <summary>
