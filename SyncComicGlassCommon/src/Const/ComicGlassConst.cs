@@ -41,7 +41,7 @@ namespace SyncComicGlass.Const
 		
 		public static readonly int UDP_RESPONSE_PORT = 53179;
 
-		public static readonly int TPC_ACCEPT_PORT = 49728;
+		public static readonly int TCP_ACCEPT_PORT = 49728;
 
 		public ComicGlassConst()
 		{

@@ -25,7 +25,7 @@ namespace SyncComicGlass.Data
 
 		public static readonly string TYPE_NAME_DATE = "date";
 
-		public static readonly string TYPL_NAME_REAL = "real";
+		public static readonly string TYPE_NAME_REAL = "real";
 
 		public static readonly string TYPE_NAME_INTEGER = "integer";
 
@@ -39,7 +39,7 @@ namespace SyncComicGlass.Data
 		/// The TYPE_ values below are positions in this array, so reordering it renumbers every
 		/// type.
 		/// </summary>
-		private static readonly string[] ENTITY = { TYPE_COLLECTIONS_PLIST_NAME, TYPE_COLLECTIONS_ARRAY_NAME, TYPE_COLLECTIONS_DICT_NAME, TYPE_NAME_KEY, TYPE_NAME_DATA, TYPE_NAME_DATE, TYPL_NAME_REAL, TYPE_NAME_INTEGER, TYPE_NAME_STRING, TYPE_NAME_TRUE, TYPE_NAME_FALSE };
+		private static readonly string[] ENTITY = { TYPE_COLLECTIONS_PLIST_NAME, TYPE_COLLECTIONS_ARRAY_NAME, TYPE_COLLECTIONS_DICT_NAME, TYPE_NAME_KEY, TYPE_NAME_DATA, TYPE_NAME_DATE, TYPE_NAME_REAL, TYPE_NAME_INTEGER, TYPE_NAME_STRING, TYPE_NAME_TRUE, TYPE_NAME_FALSE };
 
 		public static readonly int TYPE_COLLECTIONS_PLIST = Array.IndexOf<string>(ENTITY, TYPE_COLLECTIONS_PLIST_NAME);
 
@@ -51,7 +51,7 @@ namespace SyncComicGlass.Data
 
 		public static readonly int TYPE_DATE = Array.IndexOf<string>(ENTITY, TYPE_NAME_DATE);
 
-		public static readonly int TYPE_REAL = Array.IndexOf<string>(ENTITY, TYPL_NAME_REAL);
+		public static readonly int TYPE_REAL = Array.IndexOf<string>(ENTITY, TYPE_NAME_REAL);
 
 		public static readonly int TYPE_INTEGER = Array.IndexOf<string>(ENTITY, TYPE_NAME_INTEGER);
 

@@ -295,7 +295,7 @@ namespace SyncComicGlass.Util
         {
             // Section header text maps to its lines in read order; duplicate headers merge into
             // one list.
-            System.Collections.Generic.Dictionary<string, ArrayList> mapSekumawake = new Dictionary<string, ArrayList>();
+            System.Collections.Generic.Dictionary<string, ArrayList> mapSection = new Dictionary<string, ArrayList>();
 
             //--- セクション区切りになっていない行用 ---
             ArrayList valueArrayNoSec = new ArrayList();
@@ -310,7 +310,7 @@ namespace SyncComicGlass.Util
                 FileUtil.createFile(lpFileName);
                 //-- 書込み処理は、ファイル再読み込みで実施
 
-                // mapSekumawakeとvalueArrayNoSecには、空のデータが存在する
+                // mapSectionとvalueArrayNoSecには、空のデータが存在する
             }
 
             // The whole file is read into memory and then written back as one block.
@@ -339,11 +339,11 @@ namespace SyncComicGlass.Util
                         segKey = line_t;
 
                         // セクションごとに、行情報を格納（既に登録済みの場合は同じ名称とマージされる）
-                        if (!mapSekumawake.ContainsKey(segKey))
+                        if (!mapSection.ContainsKey(segKey))
                         {
                             // A repeated header reuses the list, so on write the duplicates
                             // collapse into one section.
-                            mapSekumawake[segKey] = new ArrayList();
+                            mapSection[segKey] = new ArrayList();
                         }
 
                         // --- セクション区切りでない場合 ---
@@ -361,7 +361,7 @@ namespace SyncComicGlass.Util
                         else
                         {
                             // Comments and blank lines in a section are kept in place.
-                            mapSekumawake[segKey].Add(line);
+                            mapSection[segKey].Add(line);
 
                         }
 
@@ -374,17 +374,17 @@ namespace SyncComicGlass.Util
 
 
             //--- 書込み対象のセクション名が存在する場合 ---
-            if (mapSekumawake.ContainsKey("[" + lpAppName + "]"))
+            if (mapSection.ContainsKey("[" + lpAppName + "]"))
             {
 
 
                 //ValueArrayをループしてキー含む行のindexを取得する
                 int idx;
                 // Finds the first line whose key matches; idx equals Count when there is none.
-                for (idx = 0; idx < mapSekumawake["[" + lpAppName + "]"].Count; idx++)
+                for (idx = 0; idx < mapSection["[" + lpAppName + "]"].Count; idx++)
                 {
                     // Entries are strings stored in an untyped ArrayList.
-                    line = ((System.String)mapSekumawake["[" + lpAppName + "]"][idx]).TrimStart();
+                    line = ((System.String)mapSection["[" + lpAppName + "]"][idx]).TrimStart();
 
                     // The first '=' splits key from value.
                     int pos = line.IndexOf("=");
@@ -399,7 +399,7 @@ namespace SyncComicGlass.Util
                         {
 
                             // 指定している値で付け替えして設定
-                            mapSekumawake["[" + lpAppName + "]"][idx] = lpKeyName + "=" + lpString;
+                            mapSection["[" + lpAppName + "]"][idx] = lpKeyName + "=" + lpString;
                             // Only the first match is replaced; later duplicates stay as they are.
                             break;
                         }
@@ -408,11 +408,11 @@ namespace SyncComicGlass.Util
 
 
                 // 取得対象keyが見つかっていなかった場合
-                if (idx == mapSekumawake["[" + lpAppName + "]"].Count)
+                if (idx == mapSection["[" + lpAppName + "]"].Count)
                 {
 
                     // 末尾に新規でkey=value情報として書込みする。
-                    mapSekumawake["[" + lpAppName + "]"].Add(lpKeyName + "=" + lpString);
+                    mapSection["[" + lpAppName + "]"].Add(lpKeyName + "=" + lpString);
 
 
                 }
@@ -425,9 +425,9 @@ namespace SyncComicGlass.Util
             {
 
                 // 存在しないセクション名で、key=value情報を新規登録
-                mapSekumawake["[" + lpAppName + "]"] = new ArrayList();
+                mapSection["[" + lpAppName + "]"] = new ArrayList();
                 // A new section is added to the map and written after the existing ones.
-                mapSekumawake["[" + lpAppName + "]"].Add(lpKeyName + "=" + lpString);
+                mapSection["[" + lpAppName + "]"].Add(lpKeyName + "=" + lpString);
 
             }
 
@@ -436,14 +436,14 @@ namespace SyncComicGlass.Util
 
             //--- 収集した情報を書込み内容に設定 ---
             //--- 各keyは、セクションごとのkeyでArrayListに格納される ---
-            foreach (string section in mapSekumawake.Keys)
+            foreach (string section in mapSection.Keys)
             {
 
                 //--- セクション名を書込む ---
                 valueArrayNoSec.Add(section);
 
                 //--- セクションごとにValueを書込む ---
-                foreach (string value in mapSekumawake[section])
+                foreach (string value in mapSection[section])
                 {
                     // Output order: lines with no section first, then each section in map order.
                     valueArrayNoSec.Add(value);

@@ -327,7 +327,7 @@ namespace SyncComicGlass.Util
         {
 
             // The fallback port comes from ComicGlassConst rather than a literal.
-            uint value = IniFileHandler.GetPrivateProfileInt("SERVER", "SERVER_SYNC_BACKUP_PORT", ComicGlassConst.TPC_ACCEPT_PORT, SYNC_INI_NAME);
+            uint value = IniFileHandler.GetPrivateProfileInt("SERVER", "SERVER_SYNC_BACKUP_PORT", ComicGlassConst.TCP_ACCEPT_PORT, SYNC_INI_NAME);
 
             return value;
         }
