@@ -17,9 +17,9 @@ namespace SyncComicGlass
     /// </summary>
     public class SyncComicGlassMain
     {
-        private const int MODE_MODE_CHECK = 0;       // 動作モード(通常)
+        private const int MODE_CHECK = 0;            // 動作モード(通常)
         private const int MODE_BACKUP_COPY = 1;      // 動作モード(バックアップコピー)
-        private const int MODE_MODE_FORCED = 2;      // 動作モード(強制同期)
+        private const int MODE_FORCED = 2;           // 動作モード(強制同期)
 
         private const uint SYNC_OFF = 0;             // 同期しない
         private const uint SYNC_ON = 1;              // 同期する
@@ -27,7 +27,7 @@ namespace SyncComicGlass
         private const int EXIT_ERROR = -1;                              // 終了コード(異常)
         private const int EXIT_NORMAL = 0;                              // 終了コード(正常)
         private const int EXIT_NORMAL_NO_RESIDENT = 1;                  // 終了コード(正常・常駐なし)
-        private const int EXIT_NORMAL_NO_RESIDENT_IGOR_BACKUP = 2;      // 終了コード(正常・常駐なし・バックアップコピー)
+        private const int EXIT_NORMAL_NO_RESIDENT_BACKUP_COPY = 2;      // 終了コード(正常・常駐なし・バックアップコピー)
 
         public bool   debug = false;         // デバッグモード
         public int    mode = 0;              // 動作モード
@@ -37,9 +37,9 @@ namespace SyncComicGlass
         public int    loopSleepTime = 1000; // ループウェイト(ミリ秒）
         public String backupFolder = "";    // バックアップデータフォルダ
         public String syncFolder = "";      // 同期対象データフォルダ
-        public uint sync_date_row = 0;            // 同期対象データフォルダ日付情報(下位4byte)
+        public uint sync_date_low = 0;            // 同期対象データフォルダ日付情報(下位4byte)
         public uint sync_date_heigh = 0;          // 同期対象データフォルダ日付情報(上位4byte)
-        public uint backup_date_row = 0;          // バックアップデータフォルダ日付情報(下位4byte)
+        public uint backup_date_low = 0;          // バックアップデータフォルダ日付情報(下位4byte)
         public uint backup_date_heigh = 0;        // バックアップデータフォルダ日付情報(上位4byte)
 
         private String device_name = "";    // デバイス名
@@ -77,7 +77,7 @@ namespace SyncComicGlass
                         if ("backupcopy".Equals(argKey)) {
                             this.mode = MODE_BACKUP_COPY;
                         } else if ("syncforced".Equals(argKey)) {
-                            this.mode = MODE_MODE_FORCED;
+                            this.mode = MODE_FORCED;
                         } else {
                             throw new Exception("パラメタエラー[-m " + argKey + "]");
                         }
@@ -133,7 +133,7 @@ namespace SyncComicGlass
 
                 // Forced mode always runs a single pass. mainProcess would exit after one pass
                 // anyway, so -r is dropped with a notice.
-                if (this.mode == MODE_MODE_FORCED && this.resident) {
+                if (this.mode == MODE_FORCED && this.resident) {
                     SyncComicGlassMain.printStdout("強制バックアップを指定しているため、-r指定は無視します。");
                     this.resident = false;
                 }
@@ -204,7 +204,7 @@ namespace SyncComicGlass
             this.readSyncComicGlassIniFile();
 
             // cgbackup.ini読み込み処理
-            this.backup_date_row = IniFileUtil.readIniBackupComicGlassDateLow(this.backupFolder);
+            this.backup_date_low = IniFileUtil.readIniBackupComicGlassDateLow(this.backupFolder);
             this.backup_date_heigh = IniFileUtil.readIniBackupComicGlassDateHeigh(this.backupFolder);
             
             // デバイスINIファイル読み込み
@@ -222,12 +222,12 @@ namespace SyncComicGlass
             }
             
             // 処理開始
-            if (this.mode != MODE_MODE_FORCED) {
+            if (this.mode != MODE_FORCED) {
                 // Both dates are compared as a 64-bit value split into a high word and a low word.
                 // For example, high 1 with low 0 is newer than high 0 with low 0xFFFFFFFF. If the
                 // backup is not newer than the last recorded sync, there is nothing to do.
                 if ((this.backup_date_heigh < this.sync_date_heigh)
-                        || (this.backup_date_heigh == this.sync_date_heigh && this.backup_date_row <= this.sync_date_row)) {
+                        || (this.backup_date_heigh == this.sync_date_heigh && this.backup_date_low <= this.sync_date_low)) {
                     // When resident, returning false makes mainProcess return without work, and
                     // the loop polls again after the sleep. Otherwise the process exits with
                     // EXIT_NORMAL.
@@ -239,7 +239,7 @@ namespace SyncComicGlass
             }
             SyncComicGlassMain.printStdout("データ同期処理開始");
             SyncComicGlassMain.printStdout(device_name + " のバックアップデータを同期します。");
-            if (this.mode == MODE_MODE_FORCED) {
+            if (this.mode == MODE_FORCED) {
                 SyncComicGlassMain.printStdout("処理モード:強制同期");
             } else if (this.mode == MODE_BACKUP_COPY) {
                 SyncComicGlassMain.printStdout("処理モード:バックアップコピー");
@@ -402,19 +402,19 @@ namespace SyncComicGlass
             }
 
             // プロセス定義情報（.ini）のデータバックアッフフォルダの日付情報書き換え
-            IniFileUtil.writeIniSyncComicGlassDateLow(this.backup_date_row);
+            IniFileUtil.writeIniSyncComicGlassDateLow(this.backup_date_low);
             IniFileUtil.writeIniSyncComicGlassDateHeigh(this.backup_date_heigh);
             
             // Backup copy mode gets its own exit code, 2, so a caller can tell it from a normal
             // one-shot finish, 1.
             int exitCode = EXIT_NORMAL_NO_RESIDENT;
             if (this.mode == MODE_BACKUP_COPY) {
-                exitCode = EXIT_NORMAL_NO_RESIDENT_IGOR_BACKUP;
+                exitCode = EXIT_NORMAL_NO_RESIDENT_BACKUP_COPY;
             }
             
             // Only the normal check mode stays resident. Backup copy and forced mode always exit
             // after one pass, even with -r. For forced mode, readOption already clears -r.
-            if (this.resident && MODE_MODE_CHECK == this.mode) {
+            if (this.resident && MODE_CHECK == this.mode) {
                 // 常駐の場合はループさせる
                 SyncComicGlassMain.printStdout("データ同期処理終了");
                 return;
@@ -776,7 +776,7 @@ namespace SyncComicGlass
                 return;
             }
 
-            this.sync_date_row = IniFileUtil.readIniSyncComicGlassDateLow();
+            this.sync_date_low = IniFileUtil.readIniSyncComicGlassDateLow();
             this.sync_date_heigh = IniFileUtil.readIniSyncComicGlassDateHeigh();
             
             this.exec_sync_flag_history = IniFileUtil.readIniSyncComicGlassExecSyncHistory();

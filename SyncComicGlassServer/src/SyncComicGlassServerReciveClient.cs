@@ -29,7 +29,7 @@ namespace SyncComicGlassServer
 
         public SyncComicGlassServerBackupList backupListCreateObj = new SyncComicGlassServerBackupList();
 
-        public uint backup_date_row = 0;
+        public uint backup_date_low = 0;
         public uint backup_date_heigh = 0;
         public String backup_device = "";
         public String backup_name = "";
@@ -72,7 +72,7 @@ namespace SyncComicGlassServer
         {
             if (!this.backupFolder.Equals(""))
             {
-                this.backup_date_row = IniFileUtil.readIniBackupComicGlassDateLow(this.backupFolder);
+                this.backup_date_low = IniFileUtil.readIniBackupComicGlassDateLow(this.backupFolder);
                 this.backup_date_heigh = IniFileUtil.readIniBackupComicGlassDateHeigh(this.backupFolder);
                 this.backup_device = IniFileUtil.readIniBackupComicGlassDevice(this.backupFolder);
                 this.backup_name = IniFileUtil.readIniBackupComicGlassName(this.backupFolder);
@@ -195,7 +195,7 @@ namespace SyncComicGlassServer
                                 listVersion = "FFFFFFFF-FFFF-FFFF-FFFF-FFFFFFFFFFFF";
                                 retBackupFolder = "00000000-0000-0000-0000-000000000000";
                                 uint[] checkNowDate = CommonUtil.convertDateTimeJstToUnixTotalSecondUtcHighLowValue(System.DateTime.Now);
-                                this.writeStreamString(retBackupFolder + " " + listVersion + " " + backup_date_row + " " + backup_date_heigh + " SyncComicGlass同期用バックアップサーバ");
+                                this.writeStreamString(retBackupFolder + " " + listVersion + " " + backup_date_low + " " + backup_date_heigh + " SyncComicGlass同期用バックアップサーバ");
                             }
                             else
                             {
@@ -209,7 +209,7 @@ namespace SyncComicGlassServer
                                         if (!this.backup_device.Equals(""))
                                         {
                                             retBackupFolder = folder.Substring(1);
-                                            this.writeStreamString(retBackupFolder + " " + this.backup_device + " " + backup_date_row + " " + backup_date_heigh + " " + this.backup_name);
+                                            this.writeStreamString(retBackupFolder + " " + this.backup_device + " " + backup_date_low + " " + backup_date_heigh + " " + this.backup_name);
                                         }
                                     }
                                 }
@@ -312,14 +312,14 @@ namespace SyncComicGlassServer
 
                             this.writeStreamString("WAIT");
 
-                            ArrayList folderList = null;
-                            ArrayList bookList = null;
+                            ArrayList booksFileList = null;
+                            ArrayList userDataFileList = null;
                             try
                             {
                                 ArrayList[] fileList = FileUtil.searchBaseSubFolderFile(this.backupFolder + Path.DirectorySeparatorChar + "Books");
-                                folderList = fileList[FileUtil.LIST_TYPE_FILE];
+                                booksFileList = fileList[FileUtil.LIST_TYPE_FILE];
                                 fileList = FileUtil.searchBaseSubFolderFile(this.backupFolder + Path.DirectorySeparatorChar + "UserData");
-                                bookList = fileList[FileUtil.LIST_TYPE_FILE];
+                                userDataFileList = fileList[FileUtil.LIST_TYPE_FILE];
                             }
                             catch(Exception e)
                             {
@@ -328,16 +328,16 @@ namespace SyncComicGlassServer
                                 break;
                             }
 
-                            foreach(String path in folderList){
+                            foreach(String path in booksFileList){
                                 if (this.backupMode == 1 || this.isSyncTarget(path) == 1)
                                 {
-                                    String comigGlassFolder = path.Substring(1).Replace(Path.DirectorySeparatorChar, '/');
-                                    String backupServerFolder = this.backupFolder + Path.DirectorySeparatorChar + "Books" + path;
-                                    if (this.backupMode == 1 || this.server_file_comparison_medhod == 0 || !this.backupListCreateObj.checkMD5(comigGlassFolder, backupServerFolder))
+                                    String comigGlassFile = path.Substring(1).Replace(Path.DirectorySeparatorChar, '/');
+                                    String backupServerFile = this.backupFolder + Path.DirectorySeparatorChar + "Books" + path;
+                                    if (this.backupMode == 1 || this.server_file_comparison_medhod == 0 || !this.backupListCreateObj.checkMD5(comigGlassFile, backupServerFile))
                                     {
-                                        if (this.server_file_comparison_medhod == 1 && this.backupListCreateObj.checkFileDelete(comigGlassFolder))
+                                        if (this.server_file_comparison_medhod == 1 && this.backupListCreateObj.checkFileDelete(comigGlassFile))
                                         {
-                                            SyncComicGlassServerMain.printStdout("ComigGlassで削除されたファイル：" + comigGlassFolder);
+                                            SyncComicGlassServerMain.printStdout("ComigGlassで削除されたファイル：" + comigGlassFile);
                                             continue;
                                         }
                                         else
@@ -351,7 +351,7 @@ namespace SyncComicGlassServer
                                 }
                             }
 
-                            foreach (String path in bookList)
+                            foreach (String path in userDataFileList)
                             {
                                 if (this.backupMode == 1 || this.isSyncTarget(path) == 1)
                                 {
@@ -468,11 +468,11 @@ namespace SyncComicGlassServer
                             
                             String command=split[0];
                             String comigGlassfilepath = split[5];
-                            uint sizeHigh = UInt32.Parse(split[1]);
-                            uint sizeLow = UInt32.Parse(split[2]);
-                            uint mtimeHigh = UInt32.Parse(split[3]);
-                            uint mtimeLow = UInt32.Parse(split[4]);
-                            long receiveDataSize = CommonUtil.convertHighLowValueToLong(sizeHigh, sizeLow);
+                            uint sizeLow = UInt32.Parse(split[1]);
+                            uint sizeHigh = UInt32.Parse(split[2]);
+                            uint mtimeLow = UInt32.Parse(split[3]);
+                            uint mtimeHigh = UInt32.Parse(split[4]);
+                            long receiveDataSize = CommonUtil.convertHighLowValueToLong(sizeLow, sizeHigh);
                             String filepath = split[5].Replace("/", Path.DirectorySeparatorChar + "");
                             String backupServerfilepath = "";
                             if (command.Equals("PUTBOOK"))
@@ -488,7 +488,7 @@ namespace SyncComicGlassServer
                                 SyncComicGlassServerMain.printStdout("⇒ファイル名が長すぎます。(詳細はログ参照)");
                                 Logger.output("ファイル名が長すぎます。" + Environment.NewLine + "⇒" + dataString);
                                 this.writeStreamString("SKIP/File name too long.");
-                                backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeHigh, sizeLow, mtimeHigh, mtimeLow, true);
+                                backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeLow, sizeHigh, mtimeLow, mtimeHigh, true);
                                 continue;
                             }
                             String putBaseFolder = this.backupFolder + Path.DirectorySeparatorChar + (command.Equals("PUTBOOK") ? "Books" : "UserData");
@@ -512,9 +512,9 @@ namespace SyncComicGlassServer
 
                             if (this.backupMode == 1 || this.isSyncTarget(filepath) == 1)
                             {
-                                if (this.backupMode == 0 && this.server_file_comparison_medhod == 1 && backupListCreateObj.checkExist(comigGlassfilepath, backupServerfilepath, sizeHigh, sizeLow, mtimeHigh, mtimeLow))
+                                if (this.backupMode == 0 && this.server_file_comparison_medhod == 1 && backupListCreateObj.checkExist(comigGlassfilepath, backupServerfilepath, sizeLow, sizeHigh, mtimeLow, mtimeHigh))
                                 {
-                                    backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeHigh, sizeLow, mtimeHigh, mtimeLow, true);
+                                    backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeLow, sizeHigh, mtimeLow, mtimeHigh, true);
                                     this.writeStreamString("EXIST");
                                     continue;
                                 }
@@ -535,7 +535,7 @@ namespace SyncComicGlassServer
                                     {
                                         SyncComicGlassServerMain.printStdout("⇒ファイルを開けませんでした。(詳細はログ参照)");
                                         Logger.output("ファイルを開けませんでした。" + Environment.NewLine + "⇒" + dataString);
-                                        backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeHigh, sizeLow, mtimeHigh, mtimeLow, true);
+                                        backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeLow, sizeHigh, mtimeLow, mtimeHigh, true);
                                         this.writeStreamString("SKIP/File can not open.");
                                         continue;
                                     }
@@ -543,7 +543,7 @@ namespace SyncComicGlassServer
 
                                 if (exsitsFileSize == receiveDataSize)
                                 {
-                                    backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeHigh, sizeLow, mtimeHigh, mtimeLow, true);
+                                    backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeLow, sizeHigh, mtimeLow, mtimeHigh, true);
                                     this.writeStreamString("EXIST");
                                 }
                                 else
@@ -552,20 +552,20 @@ namespace SyncComicGlassServer
                                     bool sendRet = this.readStreamFile(receiveDataSize, backupServerfilepath);
                                     if (sendRet)
                                     {
-                                        backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeHigh, sizeLow, mtimeHigh, mtimeLow, false);
+                                        backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeLow, sizeHigh, mtimeLow, mtimeHigh, false);
                                     }
                                     else
                                     {
                                         SyncComicGlassServerMain.printStdout("⇒ファイルを開けませんでした。(詳細はログ参照)");
                                         Logger.output("ファイルを開けませんでした。" + Environment.NewLine + "⇒" + dataString);
-                                        backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeHigh, sizeLow, mtimeHigh, mtimeLow, true);
+                                        backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeLow, sizeHigh, mtimeLow, mtimeHigh, true);
                                         this.writeStreamString("SKIP/File can not open.");
                                     }
                                 }
                             }
                             else
                             {
-                                backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeHigh, sizeLow, mtimeHigh, mtimeLow, true);
+                                backupListCreateObj.setBackupFileInfo(comigGlassfilepath, backupServerfilepath, sizeLow, sizeHigh, mtimeLow, mtimeHigh, true);
                                 this.writeStreamString("EXIST");
                             }
                         }
