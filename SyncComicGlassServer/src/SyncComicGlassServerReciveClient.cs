@@ -6,6 +6,7 @@ using System.Collections;
 using System.Linq;
 using SyncComicGlass.Log;
 using SyncComicGlass.Util;
+using SyncComicGlass.Const;
 
 namespace SyncComicGlassServer
 {
@@ -194,7 +195,6 @@ namespace SyncComicGlassServer
                             {
                                 listVersion = "FFFFFFFF-FFFF-FFFF-FFFF-FFFFFFFFFFFF";
                                 retBackupFolder = "00000000-0000-0000-0000-000000000000";
-                                uint[] checkNowDate = CommonUtil.convertDateTimeJstToUnixTotalSecondUtcHighLowValue(System.DateTime.Now);
                                 this.writeStreamString(retBackupFolder + " " + listVersion + " " + backup_date_low + " " + backup_date_heigh + " SyncComicGlass同期用バックアップサーバ");
                             }
                             else
@@ -229,8 +229,7 @@ namespace SyncComicGlassServer
                         else if (dataString.StartsWith("SELECT/"))
                         {
                             SyncComicGlassServerMain.printStdout("SELECT：バックアップの選択要求");
-                            Encoding enc = Encoding.UTF8;
-                            byte[] bs = enc.GetBytes(dataString+"\r\n");
+                            byte[] bs = Encoding.UTF8.GetBytes(dataString+"\r\n");
                             if (bs.Length > 207)
                             {
                                 SyncComicGlassServerMain.printStdout("⇒コマンドが長すぎます。(詳細はログ参照)");
@@ -286,7 +285,7 @@ namespace SyncComicGlassServer
                                 }
 
                                 backupListCreateObj.init(this.backupFolder,this.connect_device);
-                                if (this.backupMode == 0 && this.serverDeviceIDCheck.Equals((uint)1))
+                                if (this.backupMode == 0 && this.serverDeviceIDCheck == SyncComicGlassConst.SERVER_DEVICEID_CHECK_ENABLE)
                                 {
                                     String deviceName = IniFileUtil.readIniSyncComicGlassDeviceName(this.connect_device);
                                     if (deviceName == null || deviceName.Equals(""))
@@ -619,7 +618,6 @@ namespace SyncComicGlassServer
                 {
                     throw new IOException("接続が切断されました。");
                 }
-                String tmpString = Encoding.UTF8.GetString(readData, 0, readDataLengtht);
                 Array.Resize(ref readBytes, readDataLengtht);
                 Array.Copy(readData, readBytes, readDataLengtht);
                 endOfLineBefor = Enumerable.ToArray(Enumerable.Concat(endOfLineBefor, readBytes));
