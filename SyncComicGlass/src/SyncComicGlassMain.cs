@@ -74,9 +74,9 @@ namespace SyncComicGlass
                 foreach (String argKey in args) {
                     // オプション一致チェック(重複指定チェック)
                     if (isComMode) {
-                        if ("backupcopy".Equals(argKey)) {
+                        if (SyncComicGlassConst.OPTION_BACKUP_COPY_MODE.Equals(argKey)) {
                             this.mode = MODE_BACKUP_COPY;
-                        } else if ("syncforced".Equals(argKey)) {
+                        } else if (SyncComicGlassConst.OPTION_SYNC_FORCED_MODE.Equals(argKey)) {
                             this.mode = MODE_FORCED;
                         } else {
                             throw new Exception("パラメタエラー[-m " + argKey + "]");
@@ -432,7 +432,7 @@ namespace SyncComicGlass
         {
             // Any method value other than ASPECTRATIO or FILESIZE, an empty one included, leaves
             // differing thumbnails untouched.
-            if ("ASPECTRATIO".Equals(this.sync_thumbnail_method)) {
+            if (SyncComicGlassConst.SYNC_THUMBNAIL_METHOD_ASPECTRATIO.Equals(this.sync_thumbnail_method)) {
                 // アスペクト比
                 ImageSize backupJpegSize  = ImageFileUtil.getJpegSize(backupFilePath);
                 ImageSize syncJpegSize = ImageFileUtil.getJpegSize(syncFilePath);
@@ -448,7 +448,7 @@ namespace SyncComicGlass
                 } else {
                     copyFile(syncFilePath, backupFilePath, "SYNC⇒BACKUP");
                 }
-            } else if ("FILESIZE".Equals(this.sync_thumbnail_method)) {
+            } else if (SyncComicGlassConst.SYNC_THUMBNAIL_METHOD_FILESIZE.Equals(this.sync_thumbnail_method)) {
                 // サイズ大
                 int comSize = FileUtil.compareFileSize(backupFilePath, syncFilePath);
                 // The larger file wins. If both sizes are equal, nothing is copied.

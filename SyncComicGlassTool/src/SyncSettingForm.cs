@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using SyncComicGlass.Util;
 using SyncComicGlass.Log;
+using SyncComicGlass.Const;
 
 namespace SyncComicGlassTool
 {
@@ -92,11 +93,11 @@ namespace SyncComicGlassTool
 			// An unknown or missing method string selects neither radio button; saving then writes
 			// ASPECTRATIO.
 			string syncThumbnailMethodString = IniFileUtil.readIniSyncComicGlassSyncThumbnailMethod();
-			if("ASPECTRATIO".Equals(syncThumbnailMethodString))
+			if(SyncComicGlassConst.SYNC_THUMBNAIL_METHOD_ASPECTRATIO.Equals(syncThumbnailMethodString))
 			{
 				this.radioSyncThumbnailMethodAspectRatio.Checked = true;
 			}
-			else if("FILESIZE".Equals(syncThumbnailMethodString))
+			else if(SyncComicGlassConst.SYNC_THUMBNAIL_METHOD_FILESIZE.Equals(syncThumbnailMethodString))
 			{
 				this.radioSyncThumbnailMethodFileSize.Checked = true;
 			}
@@ -191,14 +192,14 @@ namespace SyncComicGlassTool
 
 				// Defaults to ASPECTRATIO so a value is always written even when no radio button
 				// is checked.
-				string syncThumbnailMethodString = "ASPECTRATIO";
+				string syncThumbnailMethodString = SyncComicGlassConst.SYNC_THUMBNAIL_METHOD_ASPECTRATIO;
 				if(this.radioSyncThumbnailMethodAspectRatio.Checked)
 				{
-					syncThumbnailMethodString = "ASPECTRATIO";
+					syncThumbnailMethodString = SyncComicGlassConst.SYNC_THUMBNAIL_METHOD_ASPECTRATIO;
 				}
 				else if(this.radioSyncThumbnailMethodFileSize.Checked)
 				{
-					syncThumbnailMethodString = "FILESIZE";
+					syncThumbnailMethodString = SyncComicGlassConst.SYNC_THUMBNAIL_METHOD_FILESIZE;
 				}
 				IniFileUtil.writeIniSyncComicGlassSyncThumbnailMethod(syncThumbnailMethodString);
 

@@ -54,22 +54,22 @@ namespace SyncComicGlass.Data
         /// </summary>
         public void analyze(){
 
-            // All fields come from collection 0, not from the INDEX_ constants by position.
-            targetNodeInfo = getCollection(INDEX_CURRENT_PAGE);
-            this.currentPage = targetNodeInfo.getIntValue(0);
+            // All fields come from collection 0, at the INDEX_ positions.
+            targetNodeInfo = getCollection(0);
+            this.currentPage = targetNodeInfo.getIntValue(INDEX_CURRENT_PAGE);
 
             // The bool is read from the node name and must be "True" or "False", or Boolean.Parse
             // throws.
-            this.currentStatus = Boolean.Parse(targetNodeInfo.getNodeName(1));
+            this.currentStatus = Boolean.Parse(targetNodeInfo.getNodeName(INDEX_CURRENT_STATUS));
 
-            this.lastPage = targetNodeInfo.getIntValue(2);
+            this.lastPage = targetNodeInfo.getIntValue(INDEX_LAST_PAGE);
 
             if (targetNodeInfo.count() > 3)
             {
                 // Only newer data has more than three nodes; then a fifth node must also exist.
-                this.currentPagePath = targetNodeInfo.getStringValue(3);
+                this.currentPagePath = targetNodeInfo.getStringValue(INDEX_CURRENT_PAGE_PATH);
 
-                this.exitMode = Boolean.Parse(targetNodeInfo.getNodeName(4));
+                this.exitMode = Boolean.Parse(targetNodeInfo.getNodeName(INDEX_EXIT_MODE));
             }
 
             //--ステータス--

@@ -238,7 +238,7 @@ namespace SyncComicGlass.Data
 			base64Str = base64Str.Replace("\r", "");
 			base64Str = base64Str.Replace("\n", "");
 			
-			return Util.Base64Util.getBytes(nodeDataList[index]);
+			return Util.Base64Util.getBytes(base64Str);
 		}
 
 		public byte[] getBase64Bytes(string key)

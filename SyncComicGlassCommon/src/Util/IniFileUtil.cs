@@ -46,10 +46,10 @@ namespace SyncComicGlass.Util
                 writeIniSyncComicGlassSyncFolder("");
 
                 // --- 同期開始日付（下位） ---
-                writeIniSyncComicGlassDateLow(Convert.ToUInt32(0));
+                writeIniSyncComicGlassDateLow(0);
 
                 // --- 同期開始日付（上位） ---
-                writeIniSyncComicGlassDateHeigh(Convert.ToUInt32(0));
+                writeIniSyncComicGlassDateHeigh(0);
 
                 // --- 閲覧履歴 ---
                 writeIniSyncComicGlassExecSyncHistory(1);
@@ -73,7 +73,7 @@ namespace SyncComicGlass.Util
                 writeIniSyncComicGlassExecSyncEtc(1);
 
                 // --- サムネイル同期方法 ---
-                writeIniSyncComicGlassSyncThumbnailMethod("ASPECTRATIO");
+                writeIniSyncComicGlassSyncThumbnailMethod(SyncComicGlassConst.SYNC_THUMBNAIL_METHOD_ASPECTRATIO);
 
                 // True means the file was just created with defaults, so callers can tell a first
                 // run apart.
@@ -266,7 +266,7 @@ namespace SyncComicGlass.Util
             StringBuilder sbValue = new StringBuilder(1024);
             // ASPECTRATIO is the fallback here and is also what createIniSyncComicGlass writes, so
             // a fresh file and a missing key give the same method.
-            IniFileHandler.GetPrivateProfileString("SYNC", "SYNC_THUMBNAIL_METHOD", "ASPECTRATIO", sbValue, (uint)sbValue.Capacity, SYNC_INI_NAME);
+            IniFileHandler.GetPrivateProfileString("SYNC", "SYNC_THUMBNAIL_METHOD", SyncComicGlassConst.SYNC_THUMBNAIL_METHOD_ASPECTRATIO, sbValue, (uint)sbValue.Capacity, SYNC_INI_NAME);
 
             return sbValue.ToString();
         }
@@ -307,7 +307,7 @@ namespace SyncComicGlass.Util
         {
 
             // Defaults to 49732 when unset; the shutdown port default is the next number, 49733.
-            uint value = IniFileHandler.GetPrivateProfileInt("SERVER", "SERVER_RECEIVE_PORT", 49732, SYNC_INI_NAME);
+            uint value = IniFileHandler.GetPrivateProfileInt("SERVER", "SERVER_RECEIVE_PORT", SyncComicGlassConst.SERVER_RECEIVE_PORT_DEFAULT, SYNC_INI_NAME);
 
             return value;
         }
@@ -317,7 +317,7 @@ namespace SyncComicGlass.Util
         {
 
             // Defaults to 49733 when unset.
-            uint value = IniFileHandler.GetPrivateProfileInt("SERVER", "SERVER_SHUTDOWN_PORT", 49733, SYNC_INI_NAME);
+            uint value = IniFileHandler.GetPrivateProfileInt("SERVER", "SERVER_SHUTDOWN_PORT", SyncComicGlassConst.SERVER_SHUTDOWN_PORT_DEFAULT, SYNC_INI_NAME);
 
             return value;
         }
