@@ -7,6 +7,7 @@ using System.Windows.Forms;
 
 using SyncComicGlass.Log;
 using SyncComicGlass.Util;
+using SyncComicGlass.Const;
 
 namespace SyncComicGlassTool
 {
@@ -18,7 +19,7 @@ namespace SyncComicGlassTool
         private const String BUTTON_MSG_INDENT = "     ";
 
         private String server_backup_root_folder = "";
-        private int mode = 0;
+        private int mode = SyncComicGlassConst.NORMAL_MODE;
         private int syncLoopTime = 1000;
         private uint server_sync_backup_active = 0;
 
@@ -156,7 +157,7 @@ namespace SyncComicGlassTool
             if (checkTimer.Enabled)
             {
                 outputLog("データ同期処理(SyncComicGlass.exe)[停止中]");
-                btnStartStop.Text = "     データ同期処理" + Environment.NewLine + "     [停止中]";
+                btnStartStop.Text = BUTTON_MSG_INDENT + "データ同期処理" + Environment.NewLine + BUTTON_MSG_INDENT + "[停止中]";
                 btnStartStop.Refresh();
                 checkTimer.Enabled = false;
             }
@@ -170,8 +171,8 @@ namespace SyncComicGlassTool
             if (checkServerTimer.Enabled)
             {
                 outputLog("同期用バックアップサーバ(SyncComicGlassServer.exe)[停止中]");
-                btnServerStartStop.Text = "     同期用" + Environment.NewLine + "     バックアップサーバ" 
-                                      + Environment.NewLine + "     [停止中]";
+                btnServerStartStop.Text = BUTTON_MSG_INDENT + "同期用" + Environment.NewLine + BUTTON_MSG_INDENT + "バックアップサーバ" 
+                                      + Environment.NewLine + BUTTON_MSG_INDENT + "[停止中]";
                 btnServerStartStop.Refresh();
                 checkServerTimer.Enabled = false;
             }
@@ -186,7 +187,7 @@ namespace SyncComicGlassTool
             if (!checkTimer.Enabled)
             {
                 outputLog("データ同期処理(SyncComicGlass.exe)[開始](実行間隔" + syncLoopTime + "ms)");
-                btnStartStop.Text = "     データ同期処理" + Environment.NewLine + "     [起動処理中…]";
+                btnStartStop.Text = BUTTON_MSG_INDENT + "データ同期処理" + Environment.NewLine + BUTTON_MSG_INDENT + "[起動処理中…]";
                 btnStartStop.Refresh();
 
                 checkTimer.Enabled = true;
@@ -201,8 +202,8 @@ namespace SyncComicGlassTool
             if (!checkServerTimer.Enabled)
             {
                 outputLog("同期用バックアップサーバ(SyncComicGlassServer.exe)[開始]");
-                btnServerStartStop.Text = "     同期用" + Environment.NewLine + "     バックアップサーバ" 
-                                      + Environment.NewLine + "     [起動処理中…]";
+                btnServerStartStop.Text = BUTTON_MSG_INDENT + "同期用" + Environment.NewLine + BUTTON_MSG_INDENT + "バックアップサーバ" 
+                                      + Environment.NewLine + BUTTON_MSG_INDENT + "[起動処理中…]";
                 btnServerStartStop.Refresh();
 
                 checkServerTimer.Enabled = true;
@@ -289,11 +290,11 @@ namespace SyncComicGlassTool
                     // mode 1 runs backup copy in a loop every syncLoopTime ms, mode 2 one forced
                     // sync with no loop, any other value the normal loop; e.g. 1000 gives "-r -l
                     // 1000".
-                    if (mode == 1)
+                    if (mode == SyncComicGlassConst.BACKUP_COPY_MODE)
                     {
                         execParam = "-m backupcopy -r -l " + syncLoopTime;
                     }
-                    else if (mode == 2)
+                    else if (mode == SyncComicGlassConst.SYNC_FORCED_MODE)
                     {
                         execParam = "-m syncforced";
                     }
@@ -345,7 +346,7 @@ namespace SyncComicGlassTool
                     //プロセス実行
                     cuiProcess.Start();
                     lbLED.BackColor = Color.Yellow;
-                    btnStartStop.Text = "     データ同期処理" + Environment.NewLine + "     [起動中]";
+                    btnStartStop.Text = BUTTON_MSG_INDENT + "データ同期処理" + Environment.NewLine + BUTTON_MSG_INDENT + "[起動中]";
                     // stdout goes to the log pane and stderr to the log file, both read
                     // asynchronously so neither pipe fills and blocks the helper.
                     cuiProcess.BeginOutputReadLine();
@@ -389,9 +390,7 @@ namespace SyncComicGlassTool
 
                     //プロセス設定
                     String execProcess = "SyncComicGlassServer.exe";
-                    String execParam = "";
-
-                    execParam = "-m start";
+                    String execParam = "-m start";
 
                     Boolean debugFlag = false;
                     if (debugFlag)
@@ -436,8 +435,8 @@ namespace SyncComicGlassTool
                     //プロセス実行
                     serverProcess.Start();
                     lbServerLED.BackColor = Color.Yellow;
-                    btnServerStartStop.Text = "     同期用" + Environment.NewLine + "     バックアップサーバ" 
-                                        + Environment.NewLine + "     [起動中]";
+                    btnServerStartStop.Text = BUTTON_MSG_INDENT + "同期用" + Environment.NewLine + BUTTON_MSG_INDENT + "バックアップサーバ" 
+                                        + Environment.NewLine + BUTTON_MSG_INDENT + "[起動中]";
                     serverProcess.BeginOutputReadLine();
                     serverProcess.BeginErrorReadLine();
 
@@ -574,13 +573,13 @@ namespace SyncComicGlassTool
             cuiProcess = null;
 
             //モード判定
-            if (mode == 1 &&
-                exitCode == 2)
+            if (mode == SyncComicGlassConst.BACKUP_COPY_MODE &&
+                exitCode == SyncComicGlassConst.EXIT_CODE_BACKUP_COPY_MODE)
             {
                 //通常モードへ
                 chengeMode0();
             }
-            else if (mode == 2 &&
+            else if (mode == SyncComicGlassConst.SYNC_FORCED_MODE &&
                 exitCode >= 0)
             {
                 //通常モードへ
@@ -702,7 +701,7 @@ namespace SyncComicGlassTool
             if (autoExec == 0)
             {
                 outputLog("データ同期処理(SyncComicGlass.exe)[停止中]");
-                btnStartStop.Text = "     データ同期処理" + Environment.NewLine + "     [停止中]";
+                btnStartStop.Text = BUTTON_MSG_INDENT + "データ同期処理" + Environment.NewLine + BUTTON_MSG_INDENT + "[停止中]";
                 btnStartStop.Refresh();
             }
             else
@@ -715,8 +714,8 @@ namespace SyncComicGlassTool
             if (serverAutoStart == 0)
             {
                 outputLog("同期用バックアップサーバ(SyncComicGlassServer.exe)[停止中]");
-                btnServerStartStop.Text = "     同期用" + Environment.NewLine + "     バックアップサーバ" 
-                                            + Environment.NewLine + "     [停止中]";
+                btnServerStartStop.Text = BUTTON_MSG_INDENT + "同期用" + Environment.NewLine + BUTTON_MSG_INDENT + "バックアップサーバ" 
+                                            + Environment.NewLine + BUTTON_MSG_INDENT + "[停止中]";
                 btnServerStartStop.Refresh();
             }
             else
@@ -889,7 +888,7 @@ namespace SyncComicGlassTool
             if (radioMode0.Checked)
             {
                 outputLog("モード変更:通常");
-                mode = 0;
+                mode = SyncComicGlassConst.NORMAL_MODE;
             }
 
         }
@@ -921,7 +920,7 @@ namespace SyncComicGlassTool
                 if (result == DialogResult.OK)
                 {
                     outputLog("モード変更:バックアップコピー");
-                    mode = 1;
+                    mode = SyncComicGlassConst.BACKUP_COPY_MODE;
                 }
                 else
                 {
@@ -955,7 +954,7 @@ namespace SyncComicGlassTool
                 if (result == DialogResult.OK)
                 {
                     outputLog("モード変更:強制同期");
-                    mode = 2;
+                    mode = SyncComicGlassConst.SYNC_FORCED_MODE;
                 }
                 else
                 {
@@ -972,7 +971,7 @@ namespace SyncComicGlassTool
             // Checking radioMode0 fires its CheckedChanged and logs the change; mode is set again
             // here in case it was already checked and no event fires.
             radioMode0.Checked = true;
-            mode = 0;
+            mode = SyncComicGlassConst.NORMAL_MODE;
         }
 
         /// <summary>
@@ -1062,8 +1061,8 @@ namespace SyncComicGlassTool
                 serverExitingFlag = true;
                 try
                 {
-                    btnServerStartStop.Text = "     同期用" + Environment.NewLine + "     バックアップサーバ" 
-                                        + Environment.NewLine + "     [停止処理中…]";
+                    btnServerStartStop.Text = BUTTON_MSG_INDENT + "同期用" + Environment.NewLine + BUTTON_MSG_INDENT + "バックアップサーバ" 
+                                        + Environment.NewLine + BUTTON_MSG_INDENT + "[停止処理中…]";
                     btnServerStartStop.Refresh();
 
                     this.formEventOutputDataReceivedServerShutdown = new FormEventOutputDataReceivedHandler(
@@ -1071,8 +1070,7 @@ namespace SyncComicGlassTool
 
                     //Serverへ停止命令を送る
                     String execProcess = "SyncComicGlassServer.exe";
-                    String execParam = "";
-                    execParam = "-m stop";
+                    String execParam = "-m stop";
 
                     // A separate short-lived process asks the server to stop; its output goes
                     // through the same UI handler, and it is closed once it has ended.
