@@ -101,7 +101,7 @@ namespace SyncComicGlassTool
         /// The backup-target checkboxes are only ever switched on here. Any stored value other than
         /// 1 leaves the designer default, which is unchecked.
         /// </summary>
-        private void SyncSetting_Load(object sender, EventArgs e)
+        private void ServerSetting_Load(object sender, EventArgs e)
         {
             // データバックアップ対象設定値取得
             if (IniFileUtil.readIniSyncComicGlassServerSyncBook() == 1)
@@ -227,54 +227,54 @@ namespace SyncComicGlassTool
 
                 // Each checkbox becomes 1 when checked and 0 otherwise, matching the values the
                 // Load handler treats as "on".
-                uint s1 = 0;
+                uint serverSyncBook = 0;
                 if (cbServerSyncFlagBook.Checked)
                 {
-                    s1 = 1;
+                    serverSyncBook = 1;
                 }
-                uint s2 = 0;
+                uint serverSyncHistory = 0;
                 if (cbServerSyncFlagHistory.Checked)
                 {
-                    s2 = 1;
+                    serverSyncHistory = 1;
                 }
-                uint s3 = 0;
+                uint serverSyncReadingStatus = 0;
                 if (cbServerSyncFlagReadingStatus.Checked)
                 {
-                    s3 = 1;
+                    serverSyncReadingStatus = 1;
                 }
-                uint s4 = 0;
+                uint serverSyncFolderThumbs = 0;
                 if (cbServerSyncFlagFolderThumbs.Checked)
                 {
-                    s4 = 1;
+                    serverSyncFolderThumbs = 1;
                 }
-                uint s5 = 0;
+                uint serverSyncThumbnail = 0;
                 if (cbServerSyncFlagThumbnail.Checked)
                 {
-                    s5 = 1;
+                    serverSyncThumbnail = 1;
                 }
-                uint s6 = 0;
+                uint serverSyncBookSetting = 0;
                 if (cbServerSyncFlagBookSetting.Checked)
                 {
-                    s6 = 1;
+                    serverSyncBookSetting = 1;
                 }
-                uint s7 = 0;
+                uint serverSyncBookmark = 0;
                 if (cbServerSyncFlagBookmark.Checked)
                 {
-                    s7 = 1;
+                    serverSyncBookmark = 1;
                 }
-                uint s8 = 0;
+                uint serverSyncEtc = 0;
                 if (cbServerSyncFlagEtc.Checked)
                 {
-                    s8 = 1;
+                    serverSyncEtc = 1;
                 }
-                IniFileUtil.writeIniSyncComicGlassServerSyncBook(s1);
-                IniFileUtil.writeIniSyncComicGlassServerSyncHistory(s2);
-                IniFileUtil.writeIniSyncComicGlassServerSyncReadingStatus(s3);
-                IniFileUtil.writeIniSyncComicGlassServerSyncFolderThumbs(s4);
-                IniFileUtil.writeIniSyncComicGlassServerSyncThumbnail(s5);
-                IniFileUtil.writeIniSyncComicGlassServerSyncBookSetting(s6);
-                IniFileUtil.writeIniSyncComicGlassServerSyncBookmark(s7);
-                IniFileUtil.writeIniSyncComicGlassServerSyncEtc(s8);
+                IniFileUtil.writeIniSyncComicGlassServerSyncBook(serverSyncBook);
+                IniFileUtil.writeIniSyncComicGlassServerSyncHistory(serverSyncHistory);
+                IniFileUtil.writeIniSyncComicGlassServerSyncReadingStatus(serverSyncReadingStatus);
+                IniFileUtil.writeIniSyncComicGlassServerSyncFolderThumbs(serverSyncFolderThumbs);
+                IniFileUtil.writeIniSyncComicGlassServerSyncThumbnail(serverSyncThumbnail);
+                IniFileUtil.writeIniSyncComicGlassServerSyncBookSetting(serverSyncBookSetting);
+                IniFileUtil.writeIniSyncComicGlassServerSyncBookmark(serverSyncBookmark);
+                IniFileUtil.writeIniSyncComicGlassServerSyncEtc(serverSyncEtc);
 
                 // uint.Parse cannot hit a format error here, because checkPortNumber has already
                 // accepted the text as digits in the range 0 to 65535.
@@ -1155,7 +1155,7 @@ namespace SyncComicGlassTool
             this.ShowInTaskbar = false;
             this.StartPosition = System.Windows.Forms.FormStartPosition.Manual;
             this.Text = "同期用バックアップサーバ設定";
-            this.Load += new System.EventHandler(this.SyncSetting_Load);
+            this.Load += new System.EventHandler(this.ServerSetting_Load);
             this.groupExecSync.ResumeLayout(false);
             this.groupExecSync.PerformLayout();
             this.groupSyncThumbnailMethod.ResumeLayout(false);
