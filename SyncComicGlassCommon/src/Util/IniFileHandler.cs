@@ -242,14 +242,14 @@ namespace SyncComicGlass.Util
             uint valueLen = (uint)byValue.Length;
 
             // サイズ内のみ結果取得値を返却
-            for (int i = 0; i < byValue.Length && i < (long)nSize; i++)
+            for (int i = 0; i < byValue.Length && i < nSize; i++)
             {
                 // Only the bytes that fit in nSize are copied.
                 lpReturnedString[i] = byValue[i];
             }
 
             // 取得サイズチェック
-            if (byValue.Length > (long)nSize)
+            if (byValue.Length > nSize)
             {
 
                 // 末尾を終端文字にする
